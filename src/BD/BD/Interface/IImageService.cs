@@ -1,0 +1,14 @@
+namespace InviteGuard.Interfaces
+{
+	/// <summary>
+	/// Image service.
+	/// </summary>
+	public interface IImageService
+	{
+		/// <summary>
+		/// Resizes the image.
+		/// </summary>
+		/// <param name="ruta">Ruta.</param>
+		void ResizeImage(string ruta);
+	}
+}

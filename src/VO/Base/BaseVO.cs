@@ -1,0 +1,9 @@
+namespace InviteGuard.VO.Base
+{
+    public class BaseVO
+    {
+        public BaseVO()
+        {
+        }
+    }
+}

@@ -1,0 +1,15 @@
+namespace InviteGuard.VO.Base
+{
+    public class ResponseMessageVO
+    {
+        public string Field
+        {
+            set; get;
+        }
+
+        public string Message
+        {
+            set; get;
+        }
+    }
+}

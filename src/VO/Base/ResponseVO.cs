@@ -1,0 +1,20 @@
+namespace InviteGuard.VO.Base
+{
+    public class ResponseVO
+    {
+        public int ResponseCode
+        {
+            set; get;
+        }
+
+        public string ResponseMessage
+        {
+            set; get;
+        }
+
+        public ResponseMessageVO[] Messages
+        {
+            set; get;
+        }
+    }
+}
