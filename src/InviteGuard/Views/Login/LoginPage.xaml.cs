@@ -5,13 +5,10 @@ using InviteGuard.VO.Guardia;
 using InviteGuard.Util;
 using System.Threading.Tasks;
 using Xamarin.Forms;
-using InviteGuard.VO.Login;
 using InviteGuard.VO;
 using InviteGuard.VO.Configuracion;
-using InviteGuard.VO.Protocolo;
 using Plugin.Clipboard;
 
-using InviteGuard.Views.Registro;
 using InviteGuard.Views.Caseta;
 
 namespace InviteGuard.Views.Login

@@ -1,4 +1,3 @@
-using InviteGuard.Model;
 using InviteGuard.TakePicture;
 using InviteGuard.Util;
 using InviteGuard.VO;

@@ -1,6 +1,3 @@
-using InviteGuard.Services;
-using InviteGuard.Services.DataBase;
-using InviteGuard.Services.Global;
 using System;
 using System.Net.Http;
 using Xamarin.Forms;
@@ -9,6 +6,14 @@ namespace InviteGuard.Views.Visita
 {
     public partial class InvitacionPage : ContentPage
     {
+        private Label lblConjunto, lblEncabezado, lblNombreInvita, lblUnidadHabitacional, lblComentarios, lblNombre, lblFecha, lblTipo;
+        private Label lblHoraInicio, lblMasHora, lblHoraFin, lblTodoDia, lblRequiereCoche, lblFechaAcceso;
+        private StackLayout photo1, photo2, photo3, layoutSalida;
+        private DatePicker dtFechaSalida;
+        private TimePicker tpHoraSalida;
+        private Editor txtComentarios;
+        private Button btnTomarFoto, btnAceptar, btnCancelar, btnRechazar, btnPermitir, btnSalidaVisita;
+
         private void InitializeComponent()
         {
             BackgroundColor = Color.White;
@@ -328,34 +333,6 @@ namespace InviteGuard.Views.Visita
             };
             boton.Clicked += alPulsar;
             return boton;
-        }
-
-        void OnMostrarFotoButtonTapped(object sender, EventArgs e)
-        {
-            photo1.IsVisible = false;
-            photo2.IsVisible = false;
-            photo3.IsVisible = false;
-
-            btnTomarFoto.IsVisible = true;
-        }
-        void OnEliminarFotoButtonTapped(object sender, EventArgs e)
-        {
-            if (Invitacion._foto == null || Invitacion._foto == " ")
-            {
-                Invitacion._foto = null;
-                photo1.IsVisible = true;
-                photo2.IsVisible = false;
-                photo3.IsVisible = false;
-
-            }
-            else {
-                Invitacion._foto = null;
-                photo1.IsVisible = false;
-                photo2.IsVisible = true;
-                photo3.IsVisible = false;
-            }
-         
-            btnTomarFoto.IsVisible = true;
         }
     }
 

@@ -16,7 +16,7 @@ namespace InviteGuard.VO.Invitacion
 	/// </summary>
 	public enum EstatusInvitacion
 	{
-		Pendiente = 0,
+		Generada = 0,
 		Autorizada = 1,
 		Rechazada = 2,
 		Cancelada = 9
