@@ -149,7 +149,6 @@ namespace Xamarin.Forms
 
         private Color(string nombre) { this.nombre = nombre; }
 
-        public static readonly Color Default = new Color(null);
         public static readonly Color White = new Color("White");
         public static readonly Color Black = new Color("Black");
         public static readonly Color Red = new Color("Red");
@@ -159,7 +158,7 @@ namespace Xamarin.Forms
 
         public static Color FromHex(string hex) => new Color(hex);
 
-        public override string ToString() => nombre ?? "Default";
+        public override string ToString() => nombre;
     }
 
     public struct Thickness
@@ -232,7 +231,6 @@ namespace Xamarin.Forms
 
     public class Keyboard
     {
-        public static Keyboard Default { get; } = new Keyboard();
         public static Keyboard Url { get; } = new Keyboard();
     }
 

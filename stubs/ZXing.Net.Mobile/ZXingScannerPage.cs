@@ -10,7 +10,6 @@ namespace ZXing.Net.Mobile.Forms
     {
         public ZXingScannerPage(MobileBarcodeScanningOptions options = null, View customOverlay = null)
         {
-            Options = options ?? new MobileBarcodeScanningOptions();
             Title = "Escanear código";
             Content = customOverlay;
         }
@@ -18,8 +17,6 @@ namespace ZXing.Net.Mobile.Forms
         public delegate void ScanResultDelegate(Result result);
 
         public event ScanResultDelegate OnScanResult;
-
-        public MobileBarcodeScanningOptions Options { get; }
 
         public bool IsScanning { get; set; } = true;
 

@@ -133,7 +133,8 @@ namespace Xamarin.Forms.Platform.Consola
             var toques = (elemento as View)?.GestureRecognizers.OfType<TapGestureRecognizer>().ToList();
             if (toques?.Count > 0)
             {
-                Linea(texto, TextoDe(elemento), _ => toques.ForEach(t => t.Tocar((View)elemento)));
+                var contenido = TextoDe(elemento);
+                Linea(texto, contenido.Length > 0 ? contenido : "(vacío)", _ => toques.ForEach(t => t.Tocar((View)elemento)));
                 return;
             }
             switch (elemento)
