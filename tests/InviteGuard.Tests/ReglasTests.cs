@@ -1,9 +1,7 @@
 using System;
 using System.Linq;
-using InviteGuard.BD.Facade;
 using InviteGuard.Interfaces;
 using InviteGuard.Util;
-using InviteGuard.VO.Guardia;
 using InviteGuard.VO.Invitacion;
 using Plugin.Clipboard;
 using Xamarin.Forms;
@@ -144,27 +142,6 @@ namespace InviteGuard.Tests
                 prueba.Tocar("*");
 
                 Assert.Equal("InviteGuard_8wekyb3d8bbwe", CrossClipboard.Current.GetText());
-            }
-        }
-
-        [Fact]
-        public void AlmacenLocal_ConfiguracionYUsuario()
-        {
-            using (var prueba = new Prueba(fijarUrl: false))
-            {
-                var configuracion = new ConfiguracionFacade();
-                Assert.Equal(IRestService.RestUrl, configuracion.GetConfiguracionList().Single().Valor);
-                configuracion.SaveConfiguracion(new VO.Configuracion.ConfiguracionVO { Codigo = BD.IConfiguracion.URL_REST, Valor = "http://uno/" });
-                configuracion.SaveConfiguracion(new VO.Configuracion.ConfiguracionVO { Codigo = BD.IConfiguracion.URL_REST, Valor = "http://dos/" });
-                Assert.Equal("http://dos/", configuracion.GetConfiguracionPorCodigo(BD.IConfiguracion.URL_REST).Valor);
-
-                var usuarios = new UsuarioFacade();
-                usuarios.SaveUsuario(new GuardiaVO { Usuario = "guardia", Contrasenia = "uno" });
-                usuarios.SaveUsuario(new GuardiaVO { Usuario = "guardia", Contrasenia = "dos" });
-                Assert.Equal("dos", usuarios.GetUsuario().Contrasenia);
-                usuarios.DeleteUsuario();
-                Assert.Null(usuarios.GetUsuario());
-                Assert.Equal("No se encuentra el usuario a eliminar.", Assert.Throws<TelvirexException>(() => usuarios.DeleteUsuario()).MensajeUsuario);
             }
         }
 

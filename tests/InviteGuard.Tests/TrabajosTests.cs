@@ -2,8 +2,11 @@ using System;
 using System.IO;
 using System.Linq;
 using InviteGuard.BD;
+using InviteGuard.Interfaces;
 using InviteGuard.BD.Facade;
 using InviteGuard.TakePicture;
+using InviteGuard.Util;
+using InviteGuard.VO.Guardia;
 using Plugin.Clipboard;
 using Xamarin.Forms;
 using Xunit;
@@ -61,7 +64,7 @@ namespace InviteGuard.Tests
             using (var prueba = new Prueba(fijarUrl: false))
             {
                 prueba.Tocar("Versión");
-                Assert.Contains(InviteGuard.Interfaces.IRestService.RestUrl, prueba.Pantalla);
+                Assert.Contains(IRestService.RestUrl, prueba.Pantalla);
 
                 prueba.Escribir("URL de servicios", "");
                 prueba.Tocar("<Guardar>");
@@ -210,6 +213,27 @@ namespace InviteGuard.Tests
                 Assert.NotNull(prueba.Servidor.Datos.VisitasManuales.Single().FechaSalida);
                 Assert.DoesNotContain("Ana Paz", prueba.Pantalla);
                 Assert.Contains("== Salidas Pendientes ==", prueba.Pantalla);
+            }
+        }
+
+        [Fact]
+        public void AlmacenLocal_ConfiguracionYUsuario()
+        {
+            using (var prueba = new Prueba(fijarUrl: false))
+            {
+                var configuracion = new ConfiguracionFacade();
+                Assert.Equal(IRestService.RestUrl, configuracion.GetConfiguracionList().Single().Valor);
+                configuracion.SaveConfiguracion(new VO.Configuracion.ConfiguracionVO { Codigo = IConfiguracion.URL_REST, Valor = "http://uno/" });
+                configuracion.SaveConfiguracion(new VO.Configuracion.ConfiguracionVO { Codigo = IConfiguracion.URL_REST, Valor = "http://dos/" });
+                Assert.Equal("http://dos/", configuracion.GetConfiguracionPorCodigo(IConfiguracion.URL_REST).Valor);
+
+                var usuarios = new UsuarioFacade();
+                usuarios.SaveUsuario(new GuardiaVO { Usuario = "guardia", Contrasenia = "uno" });
+                usuarios.SaveUsuario(new GuardiaVO { Usuario = "guardia", Contrasenia = "dos" });
+                Assert.Equal("dos", usuarios.GetUsuario().Contrasenia);
+                usuarios.DeleteUsuario();
+                Assert.Null(usuarios.GetUsuario());
+                Assert.Equal("No se encuentra el usuario a eliminar.", Assert.Throws<TelvirexException>(() => usuarios.DeleteUsuario()).MensajeUsuario);
             }
         }
 
