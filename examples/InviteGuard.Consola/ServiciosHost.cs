@@ -1,3 +1,5 @@
+// The host's services that a phone's platform project registers; the busy indicator, the image resize and the
+// camera are stand-ins of the device's (each class says so).
 using System;
 using System.IO;
 using System.Threading.Tasks;

@@ -143,9 +143,10 @@ namespace InviteGuard.Servicios
                     resultado = accion(json, guardia);
                     resultado.ResponseMessage = resultado.ResponseMessage ?? "Consulta exitosa.";
                 }
-                catch (TelvirexException ex)
+                catch (Exception ex)
                 {
-                    resultado = new ResponseVO { ResponseCode = (int)TelvirexExceptionResult.ErrorControlado, ResponseMessage = ex.MensajeUsuario };
+                    var mensaje = ex is TelvirexException controlado ? controlado.MensajeUsuario : "Petición inválida: " + ex.Message;
+                    resultado = new ResponseVO { ResponseCode = (int)TelvirexExceptionResult.ErrorControlado, ResponseMessage = mensaje };
                 }
                 Console.WriteLine(DateTime.Now.ToString("HH:mm:ss") + " " + ruta + ": " + resultado.ResponseMessage);
                 respuesta = JsonConvert.SerializeObject(resultado);
