@@ -225,6 +225,12 @@ namespace InviteGuard.Tests
                 Assert.Equal(IRestService.RestUrl, configuracion.GetConfiguracionList().Single().Valor);
                 configuracion.SaveConfiguracion(new VO.Configuracion.ConfiguracionVO { Codigo = IConfiguracion.URL_REST, Valor = "http://uno/" });
                 configuracion.SaveConfiguracion(new VO.Configuracion.ConfiguracionVO { Codigo = IConfiguracion.URL_REST, Valor = "http://dos/" });
+                using (var lector = new SQLite.SQLiteConnection(Path.Combine(Environment.GetEnvironmentVariable("INVITEGUARD_DATOS"), "InviteGuard.db3")))
+                {
+                    lector.BeginTransaction();
+                    lector.ExecuteScalar<int>("select count(*) from Configuracion");
+                    Assert.Throws<SQLite.SQLiteException>(() => configuracion.SaveConfiguracion(new VO.Configuracion.ConfiguracionVO { Codigo = IConfiguracion.URL_REST, Valor = "http://tres/" }));
+                }
                 Assert.Equal("http://dos/", configuracion.GetConfiguracionPorCodigo(IConfiguracion.URL_REST).Valor);
 
                 var usuarios = new UsuarioFacade();

@@ -52,7 +52,8 @@ namespace InviteGuard.BD.Model
 			miEntity.usuario = miVO.Usuario;
 			miEntity.contrasenia = miVO.Contrasenia;
 
-			return this.Context.Insert(miEntity);
+			this.Context.Insert(miEntity);
+			return miEntity.clave;
 		}
 
 		/// <summary>

@@ -44,6 +44,7 @@ namespace InviteGuard.BD.Facade.Base
 			}
 			catch (Exception)
 			{
+				throw;
 			}
 		}
 
@@ -61,6 +62,7 @@ namespace InviteGuard.BD.Facade.Base
 			}
 			catch (Exception)
 			{
+				throw;
 			}
 		}
 
@@ -95,6 +97,7 @@ namespace InviteGuard.BD.Facade.Base
 			}
 			catch (Exception)
 			{
+				throw;
 			}
 		}
 
