@@ -213,6 +213,10 @@ namespace InviteGuard.Tests
                 Assert.NotNull(prueba.Servidor.Datos.VisitasManuales.Single().FechaSalida);
                 Assert.DoesNotContain("Ana Paz", prueba.Pantalla);
                 Assert.Contains("== Salidas Pendientes ==", prueba.Pantalla);
+
+                prueba.Servidor.Datos.Guardias.Single().Contrasenia = "otra";
+                prueba.Tocar("[Recargar]");
+                Assert.Contains("Usuario o contraseña incorrectos.", prueba.Pantalla);
             }
         }
 

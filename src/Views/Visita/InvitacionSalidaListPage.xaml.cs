@@ -90,8 +90,9 @@ namespace InviteGuard.Views.Visita
                 }
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                await DisplayAlert("Error", ex.Message, "Aceptar");
             }
             finally
             {

@@ -54,9 +54,9 @@ namespace InviteGuard.Views.Caseta
                     Items.Add(i);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                await DisplayAlert("Error", ex.Message, "Aceptar");
             }
 
         }

@@ -60,9 +60,9 @@ namespace InviteGuard.Views.Catalogos
                     Items.Add(lstViewItem);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                await DisplayAlert("Error", ex.Message, "Aceptar");
             }
         }
 
