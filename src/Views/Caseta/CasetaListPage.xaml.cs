@@ -86,13 +86,13 @@ namespace InviteGuard.Views.Caseta
         /// </summary>
         private async Task openCaseta(GuardiaCasetaVO entidad)
         {
-            GuardiaEntradaCasetaVO cierre = new GuardiaEntradaCasetaVO();
-            cierre.Usuario = sesion.Guardia.Usuario;
-            cierre.Contrasenia = sesion.Guardia.Contrasenia;
-            cierre.Tipo = GuardiaTipoEntrada.Entrada;
-            cierre.Caseta = entidad.Caseta;
+            GuardiaEntradaCasetaVO entrada = new GuardiaEntradaCasetaVO();
+            entrada.Usuario = sesion.Guardia.Usuario;
+            entrada.Contrasenia = sesion.Guardia.Contrasenia;
+            entrada.Tipo = GuardiaTipoEntrada.Entrada;
+            entrada.Caseta = entidad.Caseta;
             RestService rest = new RestService();
-            await rest.CreateEntradaCasetaAsync(cierre);
+            await rest.CreateEntradaCasetaAsync(entrada);
 
             MenuPage m = new MenuPage(this.sesion, entidad);
             await Navigation.PushAsync(m);
